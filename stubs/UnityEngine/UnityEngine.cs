@@ -298,7 +298,7 @@ namespace UnityEngine {
 			List<MonoBehaviour> scripts = all.OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 			foreach (MonoBehaviour b in scripts) if (!b.started && Live(b)) { b.started = true; Send(b, "Start"); }
 			foreach (MonoBehaviour b in scripts) if (b.started && Live(b)) Send(b, "FixedUpdate");
-			foreach (Rigidbody r in all.OfType<Rigidbody>()) if (r) r.transform.position += r.velocity * Time.fixedDeltaTime;
+			foreach (Rigidbody r in all.OfType<Rigidbody>()) r.transform.position += r.velocity * Time.fixedDeltaTime;
 			foreach (MonoBehaviour b in scripts) if (b.started && Live(b)) Send(b, "Update");
 			time += Time.deltaTime;
 			foreach (var i in invokes.Where(i => i.Item3 <= time).ToList()) {
@@ -319,7 +319,7 @@ namespace UnityEngine {
 			loads.Clear();
 		}
 
-		static bool Live (MonoBehaviour b) => b && b.enabled && b.gameObject.activeInHierarchy;
+		static bool Live (MonoBehaviour b) => b.enabled && b.gameObject.activeInHierarchy;
 
 		internal static void Send (MonoBehaviour b, string method) {
 			try {
