@@ -64,16 +64,17 @@ namespace UnityEngine {
 		internal bool destroyed;
 		public static implicit operator bool (Object o) => o != null && !o.destroyed;
 		internal Object Clone () => (Object)MemberwiseClone();
+		internal static GameObject Owner (Object o) => o as GameObject ?? ((Component)o).gameObject;
 
 		public static Object Instantiate (Object original) {
-			GameObject g = original as GameObject ?? ((Component)original).gameObject;
+			GameObject g = Owner(original);
 			GameObject c = Engine.Copy(g);
 			return original is GameObject ? c : c.components[g.components.IndexOf((Component)original)];
 		}
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
 			Object c = Instantiate(original);
-			Transform t = (c as GameObject ?? ((Component)c).gameObject).transform;
+			Transform t = Owner(c).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return c;
@@ -307,7 +308,7 @@ namespace UnityEngine {
 			}
 			foreach (var d in destroys.Where(d => d.Item2 <= time).ToList()) {
 				destroys.Remove(d);
-				Kill(d.Item1 as GameObject ?? ((Component)d.Item1).gameObject);
+				Kill(Object.Owner(d.Item1));
 			}
 			foreach ((string name, bool additive) in loads.ToList()) {
 				if (!additive) {
