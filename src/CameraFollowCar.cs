@@ -31,8 +31,7 @@ public class CameraFollowCar : MonoBehaviour {
 			look_pos = target.transform.position;
 		}
 
-		// Dereferences target without the null check above, so a missing target fails here.
-		if (target.audio)target.audio.dopplerLevel = 0;
+		if (target && target.audio)target.audio.dopplerLevel = 0;
 	}
 	
 	void FixedUpdate () {

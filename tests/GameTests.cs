@@ -134,6 +134,10 @@ public class GameTests {
 		Vector3 camera = Player.InverseTransformPoint(GameObject.Find("Main Camera").transform.position);
 		Assert.True(Player.forward.x > 0.5f);
 		Assert.True(camera.z < -5 && camera.y > 5);
+		Assert.Equal("", Errors(() => {
+			new GameObject("Spare Camera").AddComponent<CameraFollowCar>();
+			Engine.Frame();
+		}));
 	}
 
 	[Fact]
@@ -160,15 +164,22 @@ public class GameTests {
 		Assert.False(Shown("FireBall1"));
 	}
 
-	[Fact]
-	public void LoadLvlAsksForAShooterLevelThisGameLacks () {
+	static string Errors (Action action) {
 		TextWriter error = Console.Error;
 		StringWriter log = new StringWriter();
 		Console.SetError(log);
-		new GameObject("Loader").AddComponent<LOADLvl>();
-		Engine.Run(0.04f);
+		action();
 		Console.SetError(error);
-		Assert.Contains("shooter_level", log.ToString());
+		return log.ToString();
+	}
+
+	[Fact]
+	public void LoadLvlAsksForAShooterLevelThisGameLacks () {
+		string log = Errors(() => {
+			new GameObject("Loader").AddComponent<LOADLvl>();
+			Engine.Run(0.04f);
+		});
+		Assert.Contains("shooter_level", log);
 		Assert.Equal("Garage", Application.loadedLevelName);
 		Assert.True(Shown("Loader"));
 	}
