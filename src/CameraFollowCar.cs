@@ -29,9 +29,8 @@ public class CameraFollowCar : MonoBehaviour {
 		if (target) {
 			v_norm = target.transform.forward;
 			look_pos = target.transform.position;
+			if (target.audio)target.audio.dopplerLevel = 0;
 		}
-
-		if (target && target.audio)target.audio.dopplerLevel = 0;
 	}
 	
 	void FixedUpdate () {

@@ -32,6 +32,15 @@ public class GameTests {
 	static List<MoveCar> Cars => Engine.objects.Select(g => g.GetComponent<MoveCar>()).Where(c => c).ToList();
 	static Transform Player => Find<CameraFollowCar>("Main Camera").target.transform;
 
+	static string Errors (Action action) {
+		TextWriter error = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		action();
+		Console.SetError(error);
+		return log.ToString();
+	}
+
 	[Fact]
 	public void GarageShowsTheChosenCarAndOpensLevels () {
 		Play("tap Up2Btn", "tap Up1Btn");
@@ -162,15 +171,6 @@ public class GameTests {
 		Assert.True(Shown("FireBall1"));
 		Engine.Run(2);
 		Assert.False(Shown("FireBall1"));
-	}
-
-	static string Errors (Action action) {
-		TextWriter error = Console.Error;
-		StringWriter log = new StringWriter();
-		Console.SetError(log);
-		action();
-		Console.SetError(error);
-		return log.ToString();
 	}
 
 	[Fact]
