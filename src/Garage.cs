@@ -23,7 +23,7 @@ public class Garage : MScene {
 		// Short shadow distance for the close-up garage view.
 		QualitySettings.shadowDistance = 20;
 		transform.FindChild("car").GetComponent<Rigidbody>().useGravity = false;
-		Transform obj = BuildCar();
+		BuildCar();
 
 		getButton("PlayBtn").onDown = delegate(MButton a) {
 			Application.LoadLevel("Levels");
@@ -65,9 +65,6 @@ public class Garage : MScene {
 	}
 
 	private Transform BuildCar(){
-		int tmp_mdl = cur_model;
-		int tmp_cl = cur_color;
-
 		Vector3 t_pos = transform.FindChild("car").position;
 		Quaternion t_rot = transform.FindChild("car").rotation;
 
@@ -76,18 +73,18 @@ public class Garage : MScene {
 		Destroy(transform.FindChild("car").gameObject);
 		Transform tmp = null;
 
-		if (tmp_mdl == 2) {
-			tmp = (Transform)Instantiate(car3_colors[tmp_cl]);
-			selected_car = car3_colors[tmp_cl];
+		if (cur_model == 2) {
+			tmp = (Transform)Instantiate(car3_colors[cur_color]);
+			selected_car = car3_colors[cur_color];
 		}
 
-		if (tmp_mdl == 1){
-			tmp = (Transform)Instantiate(car2_colors[tmp_cl]);selected_car = car2_colors[tmp_cl];
+		if (cur_model == 1){
+			tmp = (Transform)Instantiate(car2_colors[cur_color]);selected_car = car2_colors[cur_color];
 		}
 
 		// Any model other than 1 or 2 falls back to model 0.
 		if (!tmp){
-			tmp = (Transform)Instantiate(car1_colors[tmp_cl]);selected_car = car1_colors[tmp_cl];
+			tmp = (Transform)Instantiate(car1_colors[cur_color]);selected_car = car1_colors[cur_color];
 		}
 
 		if (tmp){
