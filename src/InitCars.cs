@@ -32,9 +32,8 @@ public class InitCars : MonoBehaviour {
 			Vector3 t_pos = FindObjectOfType<MoveCar>().transform.position;
 			Quaternion t_rot = FindObjectOfType<MoveCar>().transform.rotation;
 			Destroy(FindObjectOfType<MoveCar>().transform.gameObject);
-			Transform ttt =  (Transform)Instantiate(Garage.selected_car,t_pos,t_rot);
-			ttt.rigidbody.useGravity = true;
-			player = ttt;
+			player = (Transform)Instantiate(Garage.selected_car,t_pos,t_rot);
+			player.rigidbody.useGravity = true;
 			FindObjectOfType<CameraFollowCar>().target = player.rigidbody;
 
 		}else{
@@ -65,9 +64,9 @@ public class InitCars : MonoBehaviour {
 
 			if (bot_car_types.Length == 0){
 				// Without bot prefabs, bots clone the player car.
-				bots[i] =  ((Transform)Instantiate(player,player.position + vec,player.rotation));
+				bots[i] = (Transform)Instantiate(player,player.position + vec,player.rotation);
 			}else{
-				bots[i] =  ((Transform)Instantiate(bot_car_types[Random.Range(0,bot_car_types.Length)],player.position + vec,player.rotation));
+				bots[i] = (Transform)Instantiate(bot_car_types[Random.Range(0,bot_car_types.Length)],player.position + vec,player.rotation);
 			}
 
 			// Bots stay idle until the countdown ends.
@@ -85,7 +84,7 @@ public class InitCars : MonoBehaviour {
 	/// parts.
 	/// </summary>
 	private void SetRandomColor(Transform car){
-		Material mat = new Material(car.FindChild("adskaya_tachila").FindChild("Line005").renderer.material);;
+		Material mat = new Material(car.FindChild("adskaya_tachila").FindChild("Line005").renderer.material);
 		switch (Random.Range(0,3)){
 			case 0: mat.color = new Color(Random.Range(0.8f,1.0f),Random.Range(0.0f,0.2f),Random.Range(0.0f,0.2f),mat.color.a); break;
 			case 1: mat.color = new Color(Random.Range(0.0f,0.2f),Random.Range(0.0f,0.2f),Random.Range(0.8f,1.0f),mat.color.a); break;
