@@ -4,10 +4,10 @@ public class FireBall : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		float kk = 50;
+		float speed = 50;
 		// Forward speed 50 with random sideways and vertical spread of up to ±25; destroyed after
 		// 50 seconds.
-		rigidbody.velocity = transform.forward * kk + transform.right*(Random.value-0.5f)*kk + transform.up*(Random.value-0.5f)*kk;
+		rigidbody.velocity = transform.forward * speed + transform.right*(Random.value-0.5f)*speed + transform.up*(Random.value-0.5f)*speed;
 		Destroy(gameObject,50);
 	}
 	
