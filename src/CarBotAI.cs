@@ -7,10 +7,8 @@ public class CarBotAI : MonoBehaviour {
 	
 	}
 
-	/// <summary>
-	/// Starts above the interval so the first fixed step already steers.
-	/// </summary>
 	private float ai_interval = 0.2f;
+	// Starts above the interval so the first fixed step already steers.
 	private float t_ai = 1.4f;
 	
 	void FixedUpdate () {
@@ -19,7 +17,7 @@ public class CarBotAI : MonoBehaviour {
 		// Re-decides steering only every 0.2 s.
 		if (t_ai > ai_interval){
 
-			Vector3 p = (transform.InverseTransformPoint(GetComponent<MoveCar>().GetNextMark().position));
+			Vector3 p = transform.InverseTransformPoint(GetComponent<MoveCar>().GetNextMark().position);
 
 			GetComponent<MoveCar>().horizontal_axis = 0;
 			GetComponent<MoveCar>().vertical_axis = 0;
